@@ -210,6 +210,15 @@ public partial class Main : MonoBehaviour
 	{
 	}	
 
+    public void ClickQuit()
+    {
+        Application.Quit();
+    }
+	
+	public void ReleaseQuit(bool activate)
+	{
+	}
+
   	
     public void ClickButton5()
     {
