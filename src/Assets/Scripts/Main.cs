@@ -154,6 +154,7 @@ public partial class Main : MonoBehaviour
 	
 	public void UpdateNewItem(Vector3 Pos)
 	{
+		mItemList[mLastItemId].setPos(Pos);
 	}
 	
 	public void ReleaseItem()
