@@ -80,4 +80,33 @@ public class GameTests
 		Assert.Contains("Item0 pItem_", output.Single(l => l.Contains("(1.00, 1.00, -10.00)")));
 		Assert.Contains(output, l => l.StartsWith("Item98 "));
 	}
+
+	[Fact]
+	public void BackKeyShowsAndHidesTheQuitPopup()
+	{
+		string[] output = Play("esc", "esc");
+		Assert.EndsWith("popup x 12", output[output.Length - 2]);
+		Assert.EndsWith("popup x 150", output.Last());
+	}
+
+	[Fact]
+	public void PopupButtonsOpenTheirLinksAndQuit()
+	{
+		string[] output = Play("esc", "down 240 600", "up", "down 240 480", "up", "down 240 360", "up",
+			"down 240 120", "up", "down 240 240", "up", "esc");
+		Assert.Equal(new[] { "open market://details?id=com.galrotra.abccarsfree", "open market://details?id=com.galrotra.heartshooter3dfree",
+			"open market://details?id=com.galrotra.bubblesfree", "open market://details?id=com.galrotra.snowflakesfree", "quit" },
+			output.Where(l => l.StartsWith("open ") || l == "quit"));
+		Assert.Equal("quit", output[output.Length - 2]);
+		Assert.DoesNotContain(output, l => l.StartsWith("sound "));
+	}
+
+	[Fact]
+	public void ATouchElsewhereLaunchesNothingAndClosesThePopupOnRelease()
+	{
+		string[] output = Play("esc", "down 50 50", "show", "up");
+		Assert.EndsWith("popup x 12", output[output.Length - 2]);
+		Assert.EndsWith("popup x 150", output.Last());
+		Assert.DoesNotContain(output, l => l.StartsWith("Item") || l.StartsWith("sound "));
+	}
 }
