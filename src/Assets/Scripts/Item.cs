@@ -47,8 +47,6 @@ public class Item : MonoBehaviour
 	
 		mPs = (ParticleSystem)mGameObject.GetComponent("ParticleSystem");
 		
-		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[mPs.particleCount+1];
-		
 		mParticleCount = Random.Range(-50,50);
 	
 		float cMaxR = cPOS_SCALE;
@@ -83,7 +81,7 @@ public class Item : MonoBehaviour
 		mCurrColour = new Color(a[index1], a[index2], a[index3], 1f);
 		mGoalColour = new Color(a[index2], a[index3], a[index1], 1f);
 		
-		mPs.startColor = new Color(a[index1], a[index2], a[index3], 1f);;
+		mPs.startColor = new Color(a[index1], a[index2], a[index3], 1f);
 		
 		mbReleased = false;
 	}

@@ -104,7 +104,7 @@ public partial class Main : MonoBehaviour
 		{
 		
 		
-			case (int)0:
+			case 0:
 				ItemSound1.Play();
 				ItemSound1.time = 7;
 				ItemSound1.Play();
@@ -114,7 +114,7 @@ public partial class Main : MonoBehaviour
 			break;
 		
         
-			case (int)1:
+			case 1:
 				ItemSound2.Play();
 				ItemSound2.time = 3;
 				ItemSound2.Play();
@@ -124,7 +124,7 @@ public partial class Main : MonoBehaviour
 				
 			break;
 		
-			case (int)2:
+			case 2:
 				ItemSound3.Play();
 				ItemSound3.time = 5;
 				ItemSound3.Play();
@@ -142,7 +142,7 @@ public partial class Main : MonoBehaviour
 	{
 		int rare = Random.Range(0, cRARITY);
 		
-		int Type = (int)UnityEngine.Random.Range(0,3);
+		int Type = Random.Range(0,3);
 		
         mItemList[mLastItemId].SetType(Type);
 		mItemList[mLastItemId].SetRare(rare==0);

@@ -50,7 +50,6 @@ public class UserInput : MonoBehaviour
 			
 			if (currObj != null) {
 			
-				string name = currObj.name;
 				switch (currObj.name)
 				{
 					case "QuitBtn1":
