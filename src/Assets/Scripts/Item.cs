@@ -2,11 +2,11 @@ using UnityEngine;
 	
 public class Item : MonoBehaviour 
 {
-	private const float cPOS_SCALE = 1.5f;
+	private const float cMIN_COLOUR_SUM = 1.5f;
 	private float mScalePercent = 0.002f;
 	private const float cMAX_SCALE = 0.02f;
 	
-	private const float cMIN_SCALE_PERCENTAGE = 0.1f;
+	private const float cCOLOUR_STEP = 0.1f;
 	private const float cMAX_SPEED = 0.0025f;
 	private const float cMIN_SPEED = 0.0005f;
 	
@@ -17,7 +17,7 @@ public class Item : MonoBehaviour
 	
 	private GameObject mGameObject;	
 	private int mItemType;
-	private int mParticleCount;
+	private int mParticleCountOffset;
 	private bool mIsRare;
 	
 	private float mSpeed;
@@ -47,9 +47,9 @@ public class Item : MonoBehaviour
 	
 		mPs = (ParticleSystem)mGameObject.GetComponent("ParticleSystem");
 		
-		mParticleCount = Random.Range(-50,50);
+		mParticleCountOffset = Random.Range(-50,50);
 	
-		float cMaxR = cPOS_SCALE;
+		float minThird = cMIN_COLOUR_SUM;
         float[] a = 
 		{
 			Random.Range(0F, 1F),
@@ -57,9 +57,9 @@ public class Item : MonoBehaviour
 			0F
 		};
        
-		cMaxR -= a[0];
-		cMaxR -= a[1];
-		a[2] = Random.Range(cMaxR, 1F);
+		minThird -= a[0];
+		minThird -= a[1];
+		a[2] = Random.Range(minThird, 1F);
 		
 		int index1 = Random.Range(0,2);
 		int index2 = Random.Range(0,1);
@@ -116,13 +116,13 @@ public class Item : MonoBehaviour
 	{
 		if (mGameObject != null) {
 			if (mCurrColour.r != mGoalColour.r) {
-				mCurrColour.r = mCurrColour.r + (mGoalColour.r - mCurrColour.r) * cMIN_SCALE_PERCENTAGE;
+				mCurrColour.r = mCurrColour.r + (mGoalColour.r - mCurrColour.r) * cCOLOUR_STEP;
 			}
 			if (mCurrColour.g != mGoalColour.g) {
-				mCurrColour.g = mCurrColour.g + (mGoalColour.g - mCurrColour.g) * cMIN_SCALE_PERCENTAGE;
+				mCurrColour.g = mCurrColour.g + (mGoalColour.g - mCurrColour.g) * cCOLOUR_STEP;
 			}
 			if (mCurrColour.b != mGoalColour.b) {
-				mCurrColour.b = mCurrColour.b + (mGoalColour.b - mCurrColour.b) * cMIN_SCALE_PERCENTAGE;
+				mCurrColour.b = mCurrColour.b + (mGoalColour.b - mCurrColour.b) * cCOLOUR_STEP;
 			}
 	
 			if (mIsRare == true) {
@@ -162,7 +162,7 @@ public class Item : MonoBehaviour
 	{
 		if (mGameObject != null)	{
 			if (mPs.particleCount != 0){
-				return mPs.particleCount + mParticleCount;
+				return mPs.particleCount + mParticleCountOffset;
 			}
 			else return 0;
 		}
