@@ -13,10 +13,10 @@ public enum eDifficulties
 
 public partial class Main : MonoBehaviour 
 {
-	private const int cNUM_SNOWFLAKE_TEXTURES = 3;
+	private const int cNUM_ITEM_TEXTURES = 3;
 	private const int cNUM_RARE_TEXTURES = 0;
 	
-	private const int cMAX_SNOWFLAKES = 99;
+	private const int cMAX_ITEMS = 99;
 		
 	private const int cRARITY = 10;
 	
@@ -48,7 +48,7 @@ public partial class Main : MonoBehaviour
 		adMobJavaClass.CallStatic("requestBannerAd");
 		adMobJavaClass.CallStatic("showBannerView");
 		
-		for (int i = 0; i < cMAX_SNOWFLAKES; ++i) {
+		for (int i = 0; i < cMAX_ITEMS; ++i) {
 			Item tempItem = gameObject.AddComponent<Item>();
 			mItemList.Add(tempItem);
 		}
@@ -77,7 +77,7 @@ public partial class Main : MonoBehaviour
 	void Update ()
 	{
 		int count = 0;
-		for (int i = 0; i < cMAX_SNOWFLAKES; ++i) {
+		for (int i = 0; i < cMAX_ITEMS; ++i) {
 			if (mItemList[i] != null) 
 			{
 				count += mItemList[i].GetCount();
@@ -142,7 +142,7 @@ public partial class Main : MonoBehaviour
 	{
 		int rare = Random.Range(0, cRARITY);
 		
-		int Type = Random.Range(0,3);
+		int Type = Random.Range(0, cNUM_ITEM_TEXTURES);
 		
         mItemList[mLastItemId].SetType(Type);
 		mItemList[mLastItemId].SetRare(rare==0);
@@ -162,7 +162,7 @@ public partial class Main : MonoBehaviour
 		mItemList[mLastItemId].release();
 		++mLastItemId;
 		
-		if (mLastItemId >= cMAX_SNOWFLAKES) {
+		if (mLastItemId >= cMAX_ITEMS) {
 			mLastItemId = 0;
 			
 		}
